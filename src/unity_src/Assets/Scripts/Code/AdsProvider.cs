@@ -1,0 +1,7 @@
+namespace ShockTheBoom.Scripts.Managers.Ads
+{
+    public enum AdsProvider
+    {
+        UnityAds
+    }
+}
