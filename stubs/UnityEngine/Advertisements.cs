@@ -1,0 +1,33 @@
+// Stands in for the Unity Ads service, which is not available here: every placement is ready,
+// and showing an ad prints its placement and reports that it was watched to the end.
+using System;
+
+namespace UnityEngine.Advertisements;
+
+public enum ShowResult
+{
+    Failed,
+    Skipped,
+    Finished
+}
+
+public class ShowOptions
+{
+    public Action<ShowResult> resultCallback;
+}
+
+public static class Advertisement
+{
+    // Only a test sets another result, for the next Show.
+    internal static ShowResult NextResult = ShowResult.Finished;
+
+    public static bool IsReady(string placementId) => true;
+
+    public static void Show(string placementId, ShowOptions options)
+    {
+        var result = NextResult;
+        NextResult = ShowResult.Finished;
+        Console.WriteLine($"Ad {placementId}: {result}");
+        options.resultCallback?.Invoke(result);
+    }
+}
