@@ -20,6 +20,8 @@ public static class PressTilesHost
             Console.WriteLine(Do(line) + "\n");
     }
 
+    public static TheMainScript Game => Object.FindObjectsOfType<TheMainScript>()[0];
+
     // Loads scene 0 and runs its first frame.
     public static void Start()
     {
@@ -82,7 +84,7 @@ public static class PressTilesHost
     public static string Do(string command)
     {
         var words = command.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-        var main = Object.FindObjectsOfType<TheMainScript>()[0];
+        var main = Game;
         int frames = 1;
         switch (words.FirstOrDefault())
         {
@@ -108,7 +110,8 @@ public static class PressTilesHost
         return Screen();
     }
 
-    static ThePressTilesScript[] TilesOnScreen() =>
+    // Lowest first.
+    public static ThePressTilesScript[] TilesOnScreen() =>
         Object.FindObjectsOfType<ThePressTilesScript>()
             .Where(t => Math.Abs(t.transform.position.y - Camera.main.transform.position.y) <= 5)
             .OrderBy(t => t.transform.position.y).ToArray();
@@ -124,7 +127,7 @@ public static class PressTilesHost
     // What a player sees: the tiles on screen from the top (# unpressed, o pressed), then the texts and buttons shown.
     public static string Screen()
     {
-        var main = Object.FindObjectsOfType<TheMainScript>()[0];
+        var main = Game;
         var lines = TilesOnScreen().Reverse().Select(t => string.Join(" ", main.fourpositionsofX.Select(x =>
             x != t.transform.localPosition.x ? "." : t.GetComponent<Button>().interactable ? "#" : "o"))).ToList();
         lines.AddRange(Object.FindObjectsOfType<Text>().Select(t => t.gameObject.name + ": " + t.text));

@@ -24,7 +24,7 @@ public class GameTests
     }
 
     static string Do(string command) => PressTilesHost.Do(command);
-    static TheMainScript Main => Object.FindObjectsOfType<TheMainScript>()[0];
+    static TheMainScript Main => PressTilesHost.Game;
     static float CameraY => Camera.main.transform.position.y;
     static ThePressTilesScript[] Tiles => Object.FindObjectsOfType<ThePressTilesScript>().OrderBy(t => t.transform.position.y).ToArray();
     static string Column(ThePressTilesScript tile) => (Array.IndexOf(Main.fourpositionsofX, tile.transform.localPosition.x) + 1).ToString();
@@ -34,7 +34,7 @@ public class GameTests
     // Taps the lowest unpressed tile on screen, or waits a frame.
     static void TapNext()
     {
-        var next = Tiles.FirstOrDefault(t => t.GetComponent<Button>().interactable && Math.Abs(t.transform.position.y - CameraY) <= 5);
+        var next = PressTilesHost.TilesOnScreen().FirstOrDefault(t => t.GetComponent<Button>().interactable);
         Do(next == null ? "wait 0" : "tap " + Column(next));
     }
 
