@@ -21,6 +21,8 @@ public class AdsTests
         Advertisement.NextResult = ShowResult.Skipped;
         AdsManager.Instance.ShowVideoAd(() => watched++);
         Assert.Equal(1, watched);
+        AdsManager.Instance.ShowVideoAd();
+        Assert.Equal(1, watched);
     }
 
     [Fact]
@@ -38,6 +40,10 @@ public class AdsTests
         controller.ShowVideoAdIfTimeToShow(() => watched++);
         Assert.Equal(0, watched);
         controller.IncreaseGamesCount();
+        Advertisement.Ready = false;
+        controller.ShowVideoAdIfTimeToShow(() => watched++);
+        Advertisement.Ready = true;
+        Assert.True(controller.IsItTimeToShowAd());
         controller.ShowVideoAdIfTimeToShow(() => watched++);
         Assert.Equal(1, watched);
         Assert.False(controller.IsItTimeToShowAd());

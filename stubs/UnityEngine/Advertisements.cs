@@ -18,10 +18,11 @@ public class ShowOptions
 
 public static class Advertisement
 {
-    // Only a test sets another result, for the next Show.
+    // Only a test sets another result, for the next Show, or no ad loaded.
     internal static ShowResult NextResult = ShowResult.Finished;
+    internal static bool Ready = true;
 
-    public static bool IsReady(string placementId) => true;
+    public static bool IsReady(string placementId) => Ready;
 
     public static void Show(string placementId, ShowOptions options)
     {

@@ -37,7 +37,7 @@ namespace ShockTheBoom.Scripts.General
 
         public void ShowVideoAdIfTimeToShow(Action action)
         {
-            if (IsItTimeToShowAd())
+            if (IsItTimeToShowAd() && AdsManager.Instance.IsVideoAdReady())
             {
                 FirstDateTime = DateTime.Now;
                 GamesCount = 1;

@@ -35,8 +35,10 @@ namespace ShockTheBoom.Scripts.Managers.Ads
                     OnFinalizeAd();
                     break;
                 case ShowResult.Skipped:
+                    FinalizeAd = null;
                     break;
                 case ShowResult.Failed:
+                    FinalizeAd = null;
                     break;
             }
         }
