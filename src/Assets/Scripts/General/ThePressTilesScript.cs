@@ -7,8 +7,8 @@ public class ThePressTilesScript : MonoBehaviour
     public int i;
     bool HasBeenPressed;
     public GameObject DeathDot;
-    bool usethisonce;
-    bool usethisonce2;
+    bool HasEndedTheGame;
+    bool HasAddedScore;
 
 
     void Start()
@@ -35,11 +35,11 @@ public class ThePressTilesScript : MonoBehaviour
 
         if (!HasBeenPressed)
         {
-            if (DeathDot.transform.position.y < Camera.main.transform.position.y - 5f && !usethisonce)
+            if (DeathDot.transform.position.y < Camera.main.transform.position.y - 5f && !HasEndedTheGame)
             {
                 TheMainScript.isthegameEnd = true;
                 GetComponent<Animator>().SetTrigger("Pressed");
-                usethisonce = true;
+                HasEndedTheGame = true;
 
             }
         }
@@ -53,7 +53,7 @@ public class ThePressTilesScript : MonoBehaviour
 
     public void disablebutton()
     {
-        if (!usethisonce2)
+        if (!HasAddedScore)
         {
             if (i > 0)
             {
@@ -61,7 +61,7 @@ public class ThePressTilesScript : MonoBehaviour
             }
             TheMainScript.CountingScore += 1;
          
-            usethisonce2 = true;
+            HasAddedScore = true;
 
 
         }

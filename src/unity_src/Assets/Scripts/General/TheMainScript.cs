@@ -12,7 +12,7 @@ public class TheMainScript : MonoBehaviour
     private float SpeedOfUpInc = 0.2f;
     private float PositionKeyY = -192.96f;
     private int lastposition;
-    private int q;
+    private int position;
     public GameObject Plytele;
     public float[] fourpositionsofX;
     public GameObject TheMainCanvasas;
@@ -26,8 +26,8 @@ public class TheMainScript : MonoBehaviour
     public GameObject mirtiesCAnvas;
     public GameObject UiivrCanvas;
     public static float AdsCounter = 1f;
-    private bool justonce;
-    private bool justonce2;
+    private bool deathSoundPlayed;
+    private bool speedUpStarted;
     public AudioClip thesoundafterdeath;
     public GameObject MusicPlayer;
     public float WhenToStartPlayingMusic = 2f;
@@ -87,28 +87,28 @@ public class TheMainScript : MonoBehaviour
         isthegameEnd = false;
         for (int i = 1; i < 6; i++)
         {
-            Createobctacle();
+            CreateTile();
         }
 
     }
 
 
-    void Createobctacle()
+    void CreateTile()
     {
 
 
-        lastposition = q;
+        lastposition = position;
 
-        while (q == lastposition)
+        while (position == lastposition)
         {
-            q = Random.Range(0, 4);
+            position = Random.Range(0, 4);
         }
 
         PositionKeyY += 127.1f;
 
-        GameObject palceCube = Instantiate(Plytele);
-        palceCube.GetComponent<RectTransform>().anchoredPosition = new Vector3(fourpositionsofX[q], PositionKeyY, transform.position.z);
-        palceCube.transform.SetParent(TheMainCanvasas.transform, false);
+        GameObject tile = Instantiate(Plytele);
+        tile.GetComponent<RectTransform>().anchoredPosition = new Vector3(fourpositionsofX[position], PositionKeyY, transform.position.z);
+        tile.transform.SetParent(TheMainCanvasas.transform, false);
     }
 
 
@@ -143,9 +143,9 @@ public class TheMainScript : MonoBehaviour
             TheMainCanvasas.GetComponent<CanvasGroup>().blocksRaycasts = false;
             Invoke("Activatecanvas", 1f);
             UiivrCanvas.SetActive(false);
-            if (!justonce)
+            if (!deathSoundPlayed)
             {
-                justonce = true;
+                deathSoundPlayed = true;
                 MusicPlayer.GetComponent<AudioSource>().Stop();
                 GetComponent<AudioSource>().PlayOneShot(thesoundafterdeath);
             }
@@ -165,12 +165,12 @@ public class TheMainScript : MonoBehaviour
 
             UpAxis += 2.45f;
 
-            Createobctacle();
+            CreateTile();
         }
 
-        if (HasTheGameStartedAlrd && !justonce2)
+        if (HasTheGameStartedAlrd && !speedUpStarted)
         {
-            justonce2 = true;
+            speedUpStarted = true;
             InvokeRepeating("Greiciodidejimas", 0.0f, 3f);
             MusicPlayer.GetComponent<AudioSource>().time = WhenToStartPlayingMusic;
             MusicPlayer.GetComponent<AudioSource>().Play();
