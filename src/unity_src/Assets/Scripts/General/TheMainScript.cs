@@ -208,7 +208,7 @@ public class TheMainScript : MonoBehaviour
         AdInt = RemoteSettings.GetInt("AdInt", 2);
 
         UpdOn = RemoteSettings.GetBool("UpdOn", false);
-        UpdOpt = RemoteSettings.GetBool("UpdOpt", false); ;
+        UpdOpt = RemoteSettings.GetBool("UpdOpt", false);
         UpdSource = RemoteSettings.GetString("UpdSource", "https://play.google.com");
 
         SpeedOfUp = RemoteSettings.GetFloat("SpeedIni", 7.2f);
